@@ -11,6 +11,6 @@ namespace SELDAVO.Interfaces
 		/// <summary>
 		/// includeOptional decides whether optional add-ons are part of the returned list.
 		/// </summary>
-		List<ModViewModel> GetServerMods(string serverId, bool includeOptional = true);
+		List<ModViewModel> GetServerMods(string serverId = null, bool includeOptional = true);
 	}
 }

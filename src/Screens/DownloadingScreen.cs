@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using SELDAVO.Controls;
 using SELDAVO.Interfaces;
 using SELDAVO.Logging;
 using SELDAVO.Syncer;

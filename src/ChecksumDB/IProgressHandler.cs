@@ -1,0 +1,7 @@
+namespace ChecksumDB
+{
+    public interface IProgressHandler
+    {
+        void SetProgress(string file, int percentDone);
+    }
+}

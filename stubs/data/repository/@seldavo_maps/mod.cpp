@@ -1,0 +1,1 @@
+name = "SELDAVO Maps";

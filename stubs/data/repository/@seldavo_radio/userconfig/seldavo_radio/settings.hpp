@@ -1,0 +1,1 @@
+seldavo_radio_volume = 0.8;
