@@ -116,16 +116,22 @@ namespace SELDAVO.Screens
         public override void InitializeScreen()
         {
             var bw = new BackgroundWorker();
-            // BackgroundWorker does not await an async DoWork handler: the worker counts as
-            // finished at the first await, so failures inside this lambda never reach
-            // RunWorkerCompleted and are not caught here.
+            // BackgroundWorker does not await an async DoWork handler, so failures are caught and
+            // logged inside it.
             bw.DoWork += async (sender, EventArgs) =>
             {
-                // The index must be refreshed before PopulateServer, since the per-server mod
-                // lists and server entries it reads come from _index.
-                await _index.Update();
-                LoadIntel();
-                await PopulateServer();
+                try
+                {
+                    // The index must be refreshed before PopulateServer, since the per-server mod
+                    // lists and server entries it reads come from _index.
+                    await _index.Update();
+                    LoadIntel();
+                    await PopulateServer();
+                }
+                catch (Exception e1)
+                {
+                    _logger.Log(LogLevel.Error, e1);
+                }
             };
             bw.RunWorkerAsync();
         }
@@ -192,9 +198,7 @@ namespace SELDAVO.Screens
         {
             using (var client = new WebClient())
             {
-                // This call creates a second WebClient rather than using the one in the using
-                // block, so only the outer client is disposed.
-                var json = new WebClient().DownloadString("http://community.example/seldavo2.php");
+                var json = client.DownloadString("http://community.example/seldavo2.php");
                 // The download runs on the calling thread; only the parsing and control creation
                 // are marshalled to the UI thread, because the LinkLabels are added to panels
                 // owned by the form.
@@ -331,10 +335,7 @@ namespace SELDAVO.Screens
             {
                 SetProgressDisable();
                 scanInProg = false;
-
-                // "throw e1" restarts the stack trace at this line; the inner trace is lost in the
-                // log.
-                throw e1;
+                throw;
             }
             SetProgressDisable();
             scanInProg = false;
@@ -549,8 +550,8 @@ namespace SELDAVO.Screens
 
         private void KeyReleased(object sender, KeyEventArgs e)
         {
-            // Any key release clears MM mode, even when Shift is still held.
-            mmMode = false;
+            // MM mode stays on while Shift alone is still held.
+            mmMode = ModifierKeys == Keys.Shift;
             ChangeLaunchText();
         }
 
@@ -565,7 +566,7 @@ namespace SELDAVO.Screens
 
         private void LaunchDropdown_KeyUp(object sender, KeyEventArgs e)
         {
-            mmMode = false;
+            mmMode = ModifierKeys == Keys.Shift;
             ChangeLaunchText();
         }
 
