@@ -24,7 +24,7 @@ namespace SELDAVO
             if (!File.Exists(FilePath))
             {
                 Directory.CreateDirectory(Folder);
-                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(SettingsFile).Assembly.Location), "settings.default"), FilePath);
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.default"), FilePath);
             }
             return File.ReadAllLines(FilePath);
         }

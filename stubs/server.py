@@ -82,7 +82,7 @@ class Handler(BaseHTTPRequestHandler):
         if path == "/repository/index.json":
             return self.answer(index(data))
         if path == "/repository/.SELDAVO2/patchinfo.sellatra":
-            return self.answer(patchinfo(self.server.release))
+            return self.answer(patchinfo(os.path.join(data, "release")))
         file = os.path.join(data, "repository", *path[len("/repository/"):].split("/"))
         if not os.path.isfile(file):
             return self.send_error(404)
@@ -112,12 +112,10 @@ class Handler(BaseHTTPRequestHandler):
 def main():
     parser = argparse.ArgumentParser(description=__doc__.splitlines()[0])
     parser.add_argument("--data", required=True)
-    parser.add_argument("--release", help="the release folder; data/release unless given")
     parser.add_argument("--port", type=int, default=8731)
     args = parser.parse_args()
     server = ThreadingHTTPServer(("127.0.0.1", args.port), Handler)
     server.data = args.data
-    server.release = args.release or os.path.join(args.data, "release")
     print("listening on 127.0.0.1:%d" % args.port, file=sys.stderr, flush=True)
     server.serve_forever()
 

@@ -3,7 +3,7 @@
 # (data folder SELDAVO2_DATA, stubs/data unless set) and the Arma 3 stand-in, in a run folder on an
 # all-lowercase path (SELDAVO2_RUN, /tmp/seldavo2 unless set). Without DISPLAY it runs under Xvfb.
 set -e
-repo=$(cd "$(dirname "$0")/.." && pwd)
+repo=$(cd "$(dirname "$0")" && pwd)
 run=${SELDAVO2_RUN:-/tmp/seldavo2}
 port=${SELDAVO2_PORT:-8731}
 dotnet build "$repo/src" -nologo -v q

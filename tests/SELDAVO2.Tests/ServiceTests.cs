@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using SELDAVO;
+using SELDAVO.Logging;
+using Xunit;
+
+namespace SELDAVO2.Tests
+{
+    public class LoggingAndSettingsTests
+    {
+        [Fact]
+        public void LoggerWritesEveryEntryAndRaisesOnlyWarningsAndErrors()
+        {
+            Environment.SetEnvironmentVariable("LocalAppData", Path.Combine(Path.GetTempPath(), "seldavo2-test-" + Guid.NewGuid().ToString("n")));
+            var logger = new SELDAVO2Logger();
+            var raised = new List<string>();
+            logger.LogEntryAdded += e => raised.Add(e.Text);
+
+            logger.Log(LogLevel.Informational, "checking mods");
+            logger.Log(LogLevel.Warning, "no server found");
+            logger.Log(LogLevel.Error, new Exception("connection refused"));
+
+            Assert.Equal(2, raised.Count);
+            Assert.Equal("no server found", raised[0]);
+            Assert.Contains("connection refused", raised[1]);
+            var written = File.ReadAllText(SettingsFile.Folder + "SELDAVO2.log");
+            Assert.Contains("[Informational] checking mods", written);
+            Assert.Contains("[Error] System.Exception: connection refused", written);
+        }
+
+        [Fact]
+        public void SettingsStartFromTheDefaultFileAndAChangeAppliesOnTheNextRead()
+        {
+            Environment.SetEnvironmentVariable("LocalAppData", Path.Combine(Path.GetTempPath(), "seldavo2-test-" + Guid.NewGuid().ToString("n")));
+
+            Assert.Equal("True", SettingsFile.GetSetting("nosplash", "False"));
+            Assert.Equal("none", SettingsFile.GetSetting("unknownkey", "none"));
+
+            File.WriteAllLines(SettingsFile.FilePath, new[] { "nosplash = False" });
+            Assert.Equal("False", SettingsFile.GetSetting("nosplash", "True"));
+        }
+    }
+}
