@@ -1,10 +1,10 @@
 #!/usr/bin/env bash
 # Builds the launcher and starts it here against the stand-ins: stubs/server.py as its HTTP proxy
 # (data folder SELDAVO2_DATA, stubs/data unless set) and the Arma 3 stand-in, in a run folder on an
-# all-lowercase path (SELDAVO2_RUN, /tmp/seldavo2 unless set). Without DISPLAY it runs under Xvfb.
+# all-lowercase path (SELDAVO2_RUN, /tmp/seldavo2-run unless set). Without DISPLAY it runs under Xvfb.
 set -e
 repo=$(cd "$(dirname "$0")" && pwd)
-run=${SELDAVO2_RUN:-/tmp/seldavo2}
+run=${SELDAVO2_RUN:-/tmp/seldavo2-run}
 port=${SELDAVO2_PORT:-8731}
 dotnet build "$repo/src" -nologo -v q
 mkdir -p "$run/mods" "$run/teamspeak" "$run/arma3" "$run/appdata/Arma 3/SELDAVO2"
