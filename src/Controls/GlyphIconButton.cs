@@ -25,6 +25,7 @@ namespace SELDAVO.Controls
 
         private void GlyphIconButton_ForeColorChanged(object sender, EventArgs e)
         {
+            _brush.Dispose();
             _brush = new System.Drawing.SolidBrush(this.ForeColor);
         }
 
@@ -32,7 +33,19 @@ namespace SELDAVO.Controls
         {
             // Base painting runs first so the glyph is drawn over the button background.
             base.OnPaint(e);
-            DrawCenteredText(e);
+            if (Glyph != null)
+            {
+                DrawCenteredText(e);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _brush.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         private void DrawCenteredText(PaintEventArgs e)
@@ -54,9 +67,11 @@ namespace SELDAVO.Controls
             System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
             matrix.Translate(offset.X, offset.Y);
             path.Transform(matrix);
+            matrix.Dispose();
 
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
             e.Graphics.FillPath(_brush, path);
+            path.Dispose();
         }
     }
 }

@@ -288,7 +288,7 @@ namespace SELDAVO.Screens
         }
 
         /// <summary>
-        /// Returns the bytes still to download for the mods of serverId. Returns 0 if the scan
+        /// Returns the bytes still to download for the mods of serverId. Returns -1 if the scan
         /// fails; the error is logged, not thrown.
         /// </summary>
         public async Task<long> CheckUpdate(string serverId)
@@ -306,7 +306,7 @@ namespace SELDAVO.Screens
             catch (Exception e1)
             {
                 _logger.Log(LogLevel.Error, new Exception("Error finding mod changes.", e1));
-                size = 0;
+                size = -1;
             }
 
             scanInProg = false;
@@ -415,15 +415,22 @@ namespace SELDAVO.Screens
             }
 
 
-            // Launch is refused while the recheck still reports bytes left, unless Ctrl bypassed
-            // syncing.
-            if (!dev && updateSize > 0)
+            // Launch is refused while the recheck still reports bytes left or could not scan, unless
+            // Ctrl bypassed syncing.
+            if (!dev && updateSize != 0)
             {
                 _logger.Log(LogLevel.Error, "Sync completed but data did not end up synced. Try again or ask for help.");
             }
             else
             {
-                _launcher.Launch(serverId, !mmMode, !mmMode);
+                try
+                {
+                    _launcher.Launch(serverId, !mmMode, !mmMode);
+                }
+                catch (Exception e1)
+                {
+                    _logger.Log(LogLevel.Error, e1);
+                }
             }
         }
 

@@ -1,8 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using SELDAVO;
 using SELDAVO.Logging;
@@ -75,6 +77,28 @@ namespace SELDAVO2.Tests
             {
                 WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", 9);
                 ShowUntil(screen => Field<RichTextBox>(screen, "txt_Log").Text.Contains("ConnectFailure"));
+            }
+        }
+
+        [Fact]
+        public void AGameThatDoesNotStartIsLoggedAndTheScreenStaysOpen()
+        {
+            using (new StandIns("arma3exe=" + Path.Combine(Path.GetTempPath(), "no-arma3", "arma3_x64.exe")))
+            {
+                Task launch = null;
+                string log = null;
+                ShowUntil(screen =>
+                {
+                    if (launch == null && Field<ContextMenuStrip>(screen, "launchDropdown").Items.Count == 3)
+                    {
+                        var updateAndStart = typeof(DownloadingScreen).GetMethod("UpdateAndStart", BindingFlags.NonPublic | BindingFlags.Instance);
+                        launch = Task.Run(() => (Task) updateAndStart.Invoke(screen, new object[] { "main" }));
+                    }
+                    log = Field<RichTextBox>(screen, "txt_Log").Text;
+                    return launch != null && launch.IsCompleted;
+                });
+                Assert.Equal(TaskStatus.RanToCompletion, launch.Status);
+                Assert.Contains("Cannot find the specified file", log);
             }
         }
     }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using SELDAVO;
+using SELDAVO.Controls;
 using SELDAVO.Logging;
 using Xunit;
 
@@ -39,6 +41,16 @@ namespace SELDAVO2.Tests
 
             File.WriteAllLines(SettingsFile.FilePath, new[] { "nosplash = False" });
             Assert.Equal("False", SettingsFile.GetSetting("nosplash", "True"));
+        }
+
+        [Fact]
+        public void TheSettingsButtonPaintsBeforeItsGlyphIsSet()
+        {
+            using (var button = new GlyphIconButton { Size = new Size(36, 36) })
+            using (var bitmap = new Bitmap(36, 36))
+            {
+                button.DrawToBitmap(bitmap, new Rectangle(0, 0, 36, 36));
+            }
         }
     }
 }
