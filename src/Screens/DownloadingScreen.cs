@@ -40,7 +40,7 @@ namespace SELDAVO.Screens
         private ToolStripMenuItem folderDropDownMissions;
         private ToolStripMenuItem folderDropDownLogs;
         private CheckBox chk_Update;
-        private Label label1;
+        private Label label_UpdateBackground;
         private Panel panel_Updates;
         private Panel panel_Operations;
         private Panel panel_News;
@@ -118,7 +118,7 @@ namespace SELDAVO.Screens
             var bw = new BackgroundWorker();
             // BackgroundWorker does not await an async DoWork handler, so failures are caught and
             // logged inside it.
-            bw.DoWork += async (sender, EventArgs) =>
+            bw.DoWork += async (worker, workArgs) =>
             {
                 try
                 {
@@ -128,9 +128,9 @@ namespace SELDAVO.Screens
                     LoadIntel();
                     await PopulateServer();
                 }
-                catch (Exception e1)
+                catch (Exception exc)
                 {
-                    _logger.Log(LogLevel.Error, e1);
+                    _logger.Log(LogLevel.Error, exc);
                 }
             };
             bw.RunWorkerAsync();
@@ -210,14 +210,14 @@ namespace SELDAVO.Screens
                     foreach (Post item in objResponse.Events)
                     {
                         var caption = item.Name + " - " + item.Date;
-                        // _url is declared inside the loop, so each click handler keeps its own
+                        // url is declared inside the loop, so each click handler keeps its own
                         // post's link rather than the last one.
-                        var _url = "http://community.example/operation-history/" + item.Slug;
+                        var url = "http://community.example/operation-history/" + item.Slug;
                         var ol = new LinkLabel();
                         panel_Operations.Controls.Add(ol);
                         // Rows are stacked 16 pixels apart with 14-pixel-high labels, so the third
                         // item sits at y = 32. Items past the panel height are placed but clipped.
-                        ol.Location = new Point(5, 16 * (yPos));
+                        ol.Location = new Point(5, 16 * yPos);
                         ol.AutoSize = false;
                         ol.Size = new Size(523, 14);
                         ol.Font = Styles.ListItemFont;
@@ -225,7 +225,7 @@ namespace SELDAVO.Screens
                         ol.LinkColor = Color.FromArgb(229, 225, 209);
                         ol.VisitedLinkColor = Color.FromArgb(229, 225, 209);
                         ol.LinkBehavior = LinkBehavior.HoverUnderline;
-                        ol.LinkClicked += delegate { Process.Start(_url); };
+                        ol.LinkClicked += delegate { Process.Start(url); };
                         yPos += 1;
                     }
 
@@ -233,17 +233,17 @@ namespace SELDAVO.Screens
                     foreach (Post item in objResponse.Updates)
                     {
                         var caption = item.Name + " - " + item.Date;
-                        var _url = "http://community.example/" + item.Slug;
+                        var url = "http://community.example/" + item.Slug;
                         var ol = new LinkLabel();
                         panel_Updates.Controls.Add(ol);
-                        ol.Location = new Point(5, 16 * (yPos));
+                        ol.Location = new Point(5, 16 * yPos);
                         ol.AutoSize = false;
                         ol.Size = new Size(523, 14);
                         ol.Font = Styles.ListItemFont;
                         ol.Text = caption;
                         ol.LinkColor = Color.FromArgb(229, 225, 209);
                         ol.VisitedLinkColor = Color.FromArgb(229, 225, 209);
-                        ol.LinkClicked += delegate { Process.Start(_url); };
+                        ol.LinkClicked += delegate { Process.Start(url); };
                         ol.LinkBehavior = LinkBehavior.HoverUnderline;
                         yPos += 1;
                     }
@@ -252,10 +252,10 @@ namespace SELDAVO.Screens
                     foreach (Post item in objResponse.SitReps)
                     {
                         var caption = item.Name + " - " + item.Date;
-                        var _url = "http://community.example/" + item.Slug;
+                        var url = "http://community.example/" + item.Slug;
                         var ol = new LinkLabel();
                         panel_News.Controls.Add(ol);
-                        ol.Location = new Point(5, 16 * (yPos));
+                        ol.Location = new Point(5, 16 * yPos);
                         ol.AutoSize = false;
                         ol.Size = new Size(523, 14);
                         ol.Font = Styles.ListItemFont;
@@ -263,7 +263,7 @@ namespace SELDAVO.Screens
                         ol.LinkColor = Color.FromArgb(229, 225, 209);
                         ol.VisitedLinkColor = Color.FromArgb(229, 225, 209);
                         ol.LinkBehavior = LinkBehavior.HoverUnderline;
-                        ol.LinkClicked += delegate { Process.Start(_url); };
+                        ol.LinkClicked += delegate { Process.Start(url); };
                         yPos += 1;
                     }
                 });
@@ -276,10 +276,10 @@ namespace SELDAVO.Screens
         /// Handler for the "No Server" item. A null server id is passed on to UpdateAndStart, which
         /// uses the index's default mod set for that case.
         /// </summary>
-        private void bc(object sender, EventArgs EventArgs)
+        private void NoServer_Click(object sender, EventArgs e)
         {
             var bw = new BackgroundWorker();
-            bw.DoWork += async (sender2, EventArgs2) =>
+            bw.DoWork += async (worker, workArgs) =>
 
             {
                 await UpdateAndStart(null);
@@ -303,9 +303,9 @@ namespace SELDAVO.Screens
                 // error path; GetAllChanges has already cleared it by then.
                 return changes.Where(t => mods.Contains(t.ModId)).Sum(t => t.BytesToDownload);
             }
-            catch (Exception e1)
+            catch (Exception exc)
             {
-                _logger.Log(LogLevel.Error, new Exception("Error finding mod changes.", e1));
+                _logger.Log(LogLevel.Error, new Exception("Error finding mod changes.", exc));
                 size = -1;
             }
 
@@ -331,7 +331,7 @@ namespace SELDAVO.Screens
                 // whether the scan found anything to download.
                 _progress.TotalSize = changed.Sum(t => t.BytesToDownload);
             }
-            catch (Exception e1)
+            catch
             {
                 SetProgressDisable();
                 scanInProg = false;
@@ -374,9 +374,9 @@ namespace SELDAVO.Screens
                         recheck = true;
                     }
                 }
-                catch (Exception e1)
+                catch (Exception exc)
                 {
-                    _logger.Log(LogLevel.Error, e1);
+                    _logger.Log(LogLevel.Error, exc);
                     // A failed update also forces a recheck, so the launch is blocked if data is
                     // still missing.
                     recheck = true;
@@ -393,13 +393,11 @@ namespace SELDAVO.Screens
                     // PopulateServer refreshes the dropdown sizes; CheckUpdate then scans again
                     // for this server only, so two full scans run here.
                     await PopulateServer();
-                    var updateSize2 = await CheckUpdate(serverId);
-
-                    updateSize = updateSize2;
+                    updateSize = await CheckUpdate(serverId);
                 }
-                catch (Exception e1)
+                catch (Exception exc)
                 {
-                    _logger.Log(LogLevel.Error, e1);
+                    _logger.Log(LogLevel.Error, exc);
                     SetProgressDisable();
                     return;
                 }
@@ -427,9 +425,9 @@ namespace SELDAVO.Screens
                 {
                     _launcher.Launch(serverId, !mmMode, !mmMode);
                 }
-                catch (Exception e1)
+                catch (Exception exc)
                 {
-                    _logger.Log(LogLevel.Error, e1);
+                    _logger.Log(LogLevel.Error, exc);
                 }
             }
         }
@@ -445,9 +443,9 @@ namespace SELDAVO.Screens
             {
                 changes = await GetAllChanges();
             }
-            catch (Exception e1)
+            catch (Exception exc)
             {
-                _logger.Log(LogLevel.Error, e1);
+                _logger.Log(LogLevel.Error, exc);
                 return;
             }
 
@@ -470,11 +468,11 @@ namespace SELDAVO.Screens
                         item.Text += " (" + (modsize / 1024 / 1024) + "MB Update Required)";
                     }
 
-                    item.Click += bc;
+                    item.Click += NoServer_Click;
                 }
-                catch (Exception e1)
+                catch (Exception exc)
                 {
-                    _logger.Log(LogLevel.Error, e1);
+                    _logger.Log(LogLevel.Error, exc);
                 }
 
                 foreach (var server in _index.Index.Servers)
@@ -499,13 +497,13 @@ namespace SELDAVO.Screens
                             var bw = new BackgroundWorker();
                             // server is the foreach variable, which C# 5 and later scopes per
                             // iteration, so each button launches its own server.
-                            bw.DoWork += async (sender2, EventArgs2) => { await UpdateAndStart(server.ServerId); };
+                            bw.DoWork += async (worker, workArgs) => { await UpdateAndStart(server.ServerId); };
                             bw.RunWorkerAsync();
                         };
                     }
-                    catch (Exception e1)
+                    catch (Exception exc)
                     {
-                        _logger.Log(LogLevel.Error, e1);
+                        _logger.Log(LogLevel.Error, exc);
                     }
                 }
             });
@@ -515,13 +513,13 @@ namespace SELDAVO.Screens
         /// A new syncer is built on every call, so settings changes take effect on the next scan or
         /// update. The temp folder sits inside the mod folder.
         /// </summary>
-        private Syncer.SELDAVO2Syncer GetSyncer()
+        private SELDAVO2Syncer GetSyncer()
         {
             var repoFolder = SettingsFile.GetSetting("modfolder", "");
             var teamspeakFolder = SettingsFile.GetSetting("teamspeakfolder", "");
             var localFolder = repoFolder + "\\SELDAVO2Temp";
 
-            return new Syncer.SELDAVO2Syncer(_clients, _progress, _logger, repoFolder, teamspeakFolder, repoFolder, localFolder, true, false,
+            return new SELDAVO2Syncer(_clients, _progress, _logger, repoFolder, teamspeakFolder, repoFolder, localFolder, true, false,
                 SettingsFile.GetSetting("disablepbopatching", "False") == "False");
         }
 
@@ -655,7 +653,7 @@ namespace SELDAVO.Screens
             folderDropDownMissions = new ToolStripMenuItem();
             folderDropDownLogs = new ToolStripMenuItem();
             chk_Update = new CheckBox();
-            label1 = new Label();
+            label_UpdateBackground = new Label();
             panel_Operations = new Panel();
             panel_Updates = new Panel();
             panel_News = new Panel();
@@ -701,7 +699,7 @@ namespace SELDAVO.Screens
             panelBottom.Controls.Add(btn_Log);
             panelBottom.Controls.Add(menuButtonDetails);
             panelBottom.Controls.Add(chk_Update);
-            panelBottom.Controls.Add(label1);
+            panelBottom.Controls.Add(label_UpdateBackground);
             panelBottom.Controls.Add(progressBarOverall);
             panelBottom.Controls.Add(menuButtonLaunch);
             panelBottom.Controls.Add(progressBarDownload);
@@ -733,7 +731,7 @@ namespace SELDAVO.Screens
             // launchDropdown
             // 
             launchDropdown.BackColor = Color.FromArgb(34, 34, 34);
-            launchDropdown.Name = "contextMenuStrip1";
+            launchDropdown.Name = "launchDropdown";
             launchDropdown.RenderMode = ToolStripRenderMode.System;
             launchDropdown.Size = new Size(61, 4);
             // 
@@ -836,14 +834,14 @@ namespace SELDAVO.Screens
             chk_Update.UseVisualStyleBackColor = false;
             chk_Update.CheckedChanged += Chk_Update_CheckedChanged;
             // 
-            // label1
+            // label_UpdateBackground
             // 
-            label1.BackColor = Color.FromArgb(43, 41, 33);
-            label1.Location = new Point(765, 12);
-            label1.Name = "label1";
-            label1.Size = new Size(125, 22);
-            label1.TabIndex = 19;
-            label1.Text = "label1";
+            label_UpdateBackground.BackColor = Color.FromArgb(43, 41, 33);
+            label_UpdateBackground.Location = new Point(765, 12);
+            label_UpdateBackground.Name = "label_UpdateBackground";
+            label_UpdateBackground.Size = new Size(125, 22);
+            label_UpdateBackground.TabIndex = 19;
+            label_UpdateBackground.Text = "label1";
             // 
             // panel_Operations
             // 
@@ -896,7 +894,7 @@ namespace SELDAVO.Screens
             detailsDropdown.BackColor = Color.FromArgb(34, 34, 34);
             detailsDropdown.Font = new Font("Segoe UI", 12f, FontStyle.Bold);
             detailsDropdown.Items.AddRange(new ToolStripItem[] { detailsDropdownIntel, detailsDropdownDetails });
-            detailsDropdown.Name = "contextMenuStrip1";
+            detailsDropdown.Name = "detailsDropdown";
             detailsDropdown.RenderMode = ToolStripRenderMode.System;
             detailsDropdown.Size = new Size(194, 56);
             // 
