@@ -7,26 +7,26 @@ namespace SELDAVO.Controls
 {
     /// <summary>
 	/// This is an attempt to make a clone of System.Windows.Controls.Primitives
-	/// be functinal in winforms, for the purpose hardcoding button icons.
+	/// be functional in winforms, for the purpose hardcoding button icons.
 	/// </summary>
     class GlyphIconButton : Button
     {
         public string Glyph { get; set; }
         public Point Offset { get; set; }
-        private System.Drawing.Brush _brush { get; set; }
+        private Brush _brush { get; set; }
 
         public GlyphIconButton()
         {
             // The brush is built from ForeColor here and rebuilt on every ForeColorChanged, so the
             // glyph follows colour changes.
-            _brush = new System.Drawing.SolidBrush(this.ForeColor);
+            _brush = new SolidBrush(this.ForeColor);
             this.ForeColorChanged += GlyphIconButton_ForeColorChanged;
         }
 
         private void GlyphIconButton_ForeColorChanged(object sender, EventArgs e)
         {
             _brush.Dispose();
-            _brush = new System.Drawing.SolidBrush(this.ForeColor);
+            _brush = new SolidBrush(this.ForeColor);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -52,11 +52,11 @@ namespace SELDAVO.Controls
         {
             GraphicsPath path = new GraphicsPath();
             path.AddString(Glyph, Font.FontFamily, (int)Font.Style, Font.SizeInPoints, new Point(0, 0),
-            System.Drawing.StringFormat.GenericTypographic);
+            StringFormat.GenericTypographic);
 
             // The path's bounds rarely start at 0,0 because of font bearings, so Left and Top are
             // subtracted below.
-            Rectangle rect = System.Drawing.Rectangle.Round(path.GetBounds());
+            Rectangle rect = Rectangle.Round(path.GetBounds());
             Rectangle displayRect = DisplayRectangle;
             // Example: width 100, glyph 20 wide with Left 3 gives X = 0 + 40 - 3 = 37.
             Point offset = new Point(
@@ -64,7 +64,7 @@ namespace SELDAVO.Controls
                 displayRect.Top + (displayRect.Height / 2 - rect.Height / 2) - rect.Top
             );
 
-            System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
+            Matrix matrix = new Matrix();
             matrix.Translate(offset.X, offset.Y);
             path.Transform(matrix);
             matrix.Dispose();
