@@ -24,9 +24,8 @@ namespace SELDAVO.Service
 
             var modFolders = _index.GetServerMods(serverId, includeOptional).Select(t => t.FolderName).ToList();
 
-            string folder;
             var exe = SettingsFile.GetSetting("arma3exe", "").ToLowerInvariant();
-            folder = Path.GetDirectoryName(exe);
+            var folder = Path.GetDirectoryName(exe);
             if (Environment.Is64BitOperatingSystem && Path.GetFileName(exe) == "arma3.exe")
             {
                 exe = Path.Combine(folder, "arma3_x64.exe");
@@ -40,12 +39,12 @@ namespace SELDAVO.Service
             foreach (var m in modFolders)
             {
                 var modName = m.Trim();
-                modString = (modString + parentRelativePath + modName) + ";";
-            };
+                modString = modString + parentRelativePath + modName + ";";
+            }
 
             if (modString.Length > 0)
             {
-                commandString = (commandString + "-mod=\"" + modString) + "\"";
+                commandString = commandString + "-mod=\"" + modString + "\"";
             }
 
 
@@ -59,7 +58,7 @@ namespace SELDAVO.Service
 
             if (!string.IsNullOrWhiteSpace(customCommandLine) & includeOptional)
             {
-                commandString = (commandString + " ") + customCommandLine;
+                commandString = commandString + " " + customCommandLine;
             }
 
             if (!string.IsNullOrWhiteSpace(serverId) & joinServer)
