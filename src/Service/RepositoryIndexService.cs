@@ -1,6 +1,7 @@
 using System;
 using SELDAVO.Interfaces;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using SELDAVO.Logging;
@@ -52,12 +53,12 @@ namespace SELDAVO.Service
         {
             IEnumerable<ModViewModel> serverMods = GetAllServerMods(serverId).Where(t => t.Optional == true);
 
-            var appDataPath = Environment.GetEnvironmentVariable("LocalAppData");
-            appDataPath += @"\Arma 3\SELDAVO2\optional.modset";
+            var optionalModsPath = Environment.GetEnvironmentVariable("LocalAppData");
+            optionalModsPath += @"\Arma 3\SELDAVO2\optional.modset";
             string[] enabledOptionalMods;
             try
             {
-                enabledOptionalMods = System.IO.File.ReadAllLines(appDataPath);
+                enabledOptionalMods = File.ReadAllLines(optionalModsPath);
             }
             catch (Exception exc)
             {
@@ -91,15 +92,15 @@ namespace SELDAVO.Service
 
         public List<ModViewModel> GetDefaultMods()
         {
-            string strPath = System.Environment.GetEnvironmentVariable("LocalAppData");
-            strPath += @"\Arma 3\SELDAVO2\default.modset";
+            var defaultModsPath = Environment.GetEnvironmentVariable("LocalAppData");
+            defaultModsPath += @"\Arma 3\SELDAVO2\default.modset";
 
 
 
             string[] localMods;
             try
             {
-                localMods = System.IO.File.ReadAllLines(strPath);
+                localMods = File.ReadAllLines(defaultModsPath);
             }
             catch (Exception exc)
             {
@@ -112,8 +113,8 @@ namespace SELDAVO.Service
 
         public void SaveDefaultMods()
         {
-            var appDataPath = Environment.GetEnvironmentVariable("LocalAppData");
-            appDataPath += @"\Arma 3\SELDAVO2\default.modset";
+            var defaultModsPath = Environment.GetEnvironmentVariable("LocalAppData");
+            defaultModsPath += @"\Arma 3\SELDAVO2\default.modset";
             var firstServer = Index.Servers.FirstOrDefault();
 
             if (firstServer == null)
@@ -126,11 +127,11 @@ namespace SELDAVO.Service
 
             try
             {
-                if (System.IO.File.Exists(appDataPath) && System.IO.File.ReadAllLines(appDataPath).SequenceEqual(modFolderNames))
+                if (File.Exists(defaultModsPath) && File.ReadAllLines(defaultModsPath).SequenceEqual(modFolderNames))
                 {
                     return;
                 }
-                System.IO.File.WriteAllLines(appDataPath, modFolderNames);
+                File.WriteAllLines(defaultModsPath, modFolderNames);
             }
             catch (Exception exc)
             {
