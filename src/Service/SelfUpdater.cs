@@ -20,10 +20,10 @@ namespace SELDAVO.Service
         public bool UpdateSELDAVO()
         {
             byte[] data;
-            WebClient ws = new WebClient();
+            var client = new WebClient();
             try
             {
-                data = ws.DownloadData("http://updates.example/repository/.SELDAVO2/patchinfo.sellatra");
+                data = client.DownloadData("http://updates.example/repository/.SELDAVO2/patchinfo.sellatra");
             }
             catch (Exception exc)
             {
@@ -39,10 +39,10 @@ namespace SELDAVO.Service
             try
             {
                 BinaryReader reader = new BinaryReader(new MemoryStream(data));
-                var sectionCount = reader.ReadInt32();
+                var fileCount = reader.ReadInt32();
                 List<string> modifications = new List<string>();
                 var path = Path.GetDirectoryName(Application.ExecutablePath);
-                for (int i = 0; i < sectionCount; i++)
+                for (int i = 0; i < fileCount; i++)
                 {
                     var file = reader.ReadString();
                     var hash = reader.ReadString();
@@ -77,7 +77,7 @@ namespace SELDAVO.Service
                     }
 
                     _logger.Log(LogLevel.Informational, "Downloading http://updates.example/repository/.SELDAVO2/SELDAVO2Installer.msi to " + tempFile);
-                    ws.DownloadFile("http://updates.example/repository/.SELDAVO2/SELDAVO2Installer.msi", tempFile);
+                    client.DownloadFile("http://updates.example/repository/.SELDAVO2/SELDAVO2Installer.msi", tempFile);
 
                     _logger.Log(LogLevel.Informational, "Starting " + tempFile);
                     Process.Start(new ProcessStartInfo()
